@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TestEZGuiScript : MonoBehaviour
+{
+
+    void Start()
+    {
+        Resources.UnloadUnusedAssets();
+    }
+
+}
