@@ -26,6 +26,7 @@ public class EffectsManager : MonoBehaviour
 	private EnemyManager enemyManager;
 	private MenuManager menuManager;
 	private GUIController guiController;
+	private GameManager gameManager;
 	
 	/// <summary>
 	/// Pool size per prefab; when all instances of a type are live, further requests log a warning
@@ -139,6 +140,10 @@ public class EffectsManager : MonoBehaviour
 				Debug.LogError("ERROR: " + "(" + gameObject.name + ") failed to find GUIController component");
 			}
 		}
+		gameManager = (GameManager)FindObjectOfType(typeof(GameManager));
+		if(gameManager) {
+			gameManager.IncreaseScore += ScoreChangeEvent;
+		}
 	}//end of OnEnable()
 	
 	private void OnDisable()
@@ -164,6 +169,9 @@ public class EffectsManager : MonoBehaviour
 		
 		if(guiController) {
 			guiController.Restart -= RestartGame;
+		}
+		if(gameManager) {
+			gameManager.IncreaseScore -= ScoreChangeEvent;
 		}
 	}//end of OnDisable()
 

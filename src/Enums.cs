@@ -112,7 +112,7 @@ public enum ENVIRONMENTS : byte {
 };
 
 public enum MESHTYPE : byte {
-	NORMAL,
+	NONWARPED,
   WARPED1
 }
 

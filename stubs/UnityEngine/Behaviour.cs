@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine: Behaviour, a component that can be enabled and disabled
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                if (enabledFlag == value) return;
+                enabledFlag = value;
+                if (this is MonoBehaviour) Engine.Refresh((MonoBehaviour)this);
+            }
+        }
+    }
+}
