@@ -10,7 +10,8 @@ public static class Device
     // When set, each frame lasts its real length (the host sets it when input is a terminal).
     public static bool RealTime;
 
-    public static void Start(bool lite, string dataPath, int seed)
+    // model, width and height pick another device (a test's Kindle, Nook or iPad-sized screen).
+    public static void Start(bool lite, string dataPath, int seed, string model = "Android Phone", int width = 800, int height = 480)
     {
         EngineHost.Reset();
         PluginHost.Reset();
@@ -20,10 +21,10 @@ public static class Device
         {
             Application.persistentDataPath = dataPath;
         }
-        Screen.width = 800;
-        Screen.height = 480;
+        Screen.width = width;
+        Screen.height = height;
         Screen.dpi = 240;
-        SystemInfo.deviceModel = "Android Phone";
+        SystemInfo.deviceModel = model;
         UnityEngine.Random.seed = seed;
         EngineHost.RegisterScene("Init", delegate { InitScene.Build(lite); });
         EngineHost.RegisterScene("MainMenu", MenuScene.Build);

@@ -251,7 +251,6 @@ public class PlayerController : MonoBehaviour
         {
             startingFlowerPowerSent = true;
             OnSetStartingFlowerPower(flowerPowerTier);
-            OnShiftFlowerPowerTier(flowerPowerTier);
         }
 
         if (invincibleTimeLeft > 0f)

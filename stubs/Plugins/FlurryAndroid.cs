@@ -6,7 +6,7 @@ public static class FlurryAndroid
 {
     public static void onStartSession(string apiKey)
     {
-        Console.WriteLine("Analytics: session started");
+        Console.WriteLine("Analytics: session started, key " + apiKey);
     }
 
     public static void onEndSession()

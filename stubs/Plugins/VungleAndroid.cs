@@ -29,10 +29,12 @@ public static class VungleAndroid
 
     public static void onPause()
     {
+        Console.WriteLine("Ad: service paused");
     }
 
     public static void onResume()
     {
+        Console.WriteLine("Ad: service resumed");
     }
 
     internal static void Clear()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource (play state only, on the real clock; no sound)
+// Stand-in for the Unity engine: AudioSource (play state only, on the real clock; no sound: a one-shot prints its clip's name)
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -60,6 +60,7 @@ namespace UnityEngine
         {
             if (clip != null)
             {
+                System.Console.WriteLine("Sound: " + clip.name);
                 if (shots.Count == 0 && !playing)
                 {
                     lastReal = Time.realtimeSinceStartup;

@@ -72,16 +72,16 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Transform parent
         {
             get { return parentTr; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
-        public void SetParent(Transform newParent, bool worldPositionStays = true)
+        // Keeps the world position, rotation and (as far as it can) scale.
+        void SetParent(Transform newParent)
         {
             if (newParent == parentTr) return;
             for (Transform t = newParent; t != null; t = t.parentTr)
@@ -91,13 +91,10 @@ namespace UnityEngine
             if (parentTr != null) parentTr.children.Remove(this);
             parentTr = newParent;
             if (newParent != null) newParent.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = pos;
-                rotation = rot;
-                Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-                localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-            }
+            position = pos;
+            rotation = rot;
+            Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
+            localScl = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             Engine.RefreshTree(gameObject);
         }
 
