@@ -134,8 +134,8 @@ public static class GameScene
         go.tag = tag;
         Parts.Box(go, Vector3.zero, new Vector3(0.3f, 0.3f, 0.3f), false);
         go.AddComponent<Rigidbody>();
-        go.AddComponent<CollisionCorrector>();
         go.AddComponent<Bullet>();
+        go.AddComponent<CollisionCorrector>();
         Parts.Render(go, null);
         Parts.Child(go, "Trail").AddComponent<TrailRenderer>().time = 0.1f;
         return Parts.Prefab(go);

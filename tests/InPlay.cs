@@ -1,11 +1,13 @@
 // Gets a test into play (boot, Play, the training panel, the intro) and plays on as a user would.
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public abstract class InPlay : Play
 {
     protected PlayerController player;
+    string seen = "";
 
     protected static GAMESTATE State
     {
@@ -26,9 +28,23 @@ public abstract class InPlay : Play
     protected void EnterPlay(bool lite = false)
     {
         Start(lite);
-        Do("wait 8", "tap btnPlay", "wait 3", "tap btnDismissTraining");
+        Do("wait 8", "tap btnPlay", "wait 3");
+        if (GameObject.Find("btnDismissTraining") != null)
+        {
+            Do("tap btnDismissTraining");
+        }
         player = Find<PlayerController>();
+        shifted = false;
+        player.ShiftFlowerPowerTier += delegate { shifted = true; };
         Assert.True(Until(() => State == GAMESTATE.GAME, 15), "the intro never ended");
+    }
+
+    bool shifted;
+
+    // The score multiplier: the round's 0.75 until the first tier shift, then the tier's.
+    protected float Multiplier
+    {
+        get { return shifted ? new float[] { 0.75f, 1f, 1.5f, 2f, 2.5f }[player.FlowerPowerTier] : 0.75f; }
     }
 
     // Steps frames until done holds or the seconds (frames at 30 a second) run out; false then.
@@ -89,6 +105,66 @@ public abstract class InPlay : Play
             }
         }
         return false;
+    }
+
+    // What the device printed since the last Forget (Printed() takes lines from it).
+    protected string Seen()
+    {
+        seen += Printed();
+        return seen;
+    }
+
+    protected void Forget()
+    {
+        Printed();
+        seen = "";
+    }
+
+    protected static int Score
+    {
+        get { return int.Parse(Text("UIContainer/pScoreHud")); }
+    }
+
+    // The petals the HUD shows.
+    protected static int Petals
+    {
+        get { return GameObject.Find("UIContainer/pFlowerHud").GetComponentsInChildren<Renderer>().Length; }
+    }
+
+    // The live enemy nearest ahead of the player within the distance, or null.
+    protected EnemyController EnemyAhead(float distance)
+    {
+        return Active<EnemyController>().Where(e => e.IsAlive && e.transform.position.x > X && e.transform.position.x < X + distance)
+            .OrderBy(e => e.transform.position.x).FirstOrDefault();
+    }
+
+    // Drives without shooting until an enemy shoots, then shoots it; true when the player is then
+    // hit by its bullet.
+    protected bool TakeABullet()
+    {
+        Forget();
+        int tier = player.FlowerPowerTier;
+        if (!Drive(() => Seen().Contains("Sound: sfx2"), 60, false) || EnemyAhead(30f) == null)
+        {
+            return false;
+        }
+        Do("key A");
+        return Until(() => player.FlowerPowerTier < tier, 3);
+    }
+
+    protected static T[] Active<T>() where T : Component
+    {
+        return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
+    }
+
+    protected static int Count(string text, string part)
+    {
+        int n = 0;
+        for (int at = text.IndexOf(part); at >= 0; at = text.IndexOf(part, at + part.Length))
+        {
+            n++;
+        }
+        return n;
     }
 
     // The text of the active SpriteText on the object of that name.

@@ -13,13 +13,30 @@ public abstract class MenuPlay : Play
         Assert.Equal("MainMenu", EngineHost.LoadedLevelName);
     }
 
-    // From the menu: play, dismiss the training panel, never shoot; the player dies and Results loads.
+    // From the menu: play, dismiss the training panel if shown, never shoot; the player dies and Results loads.
     protected void PlayToResults()
     {
-        Do("tap btnPlay", "wait 3", "tap btnDismissTraining");
-        for (int i = 0; i < 120 && EngineHost.LoadedLevelName != "Results"; i++)
+        Do("tap btnPlay", "wait 3");
+        if (Shown("btnDismissTraining"))
         {
-            Do("wait 1");
+            Do("tap btnDismissTraining");
+        }
+        WaitForResults();
+    }
+
+    // The HUD's score the last time it was seen in play.
+    protected string lastHudScore;
+
+    protected void WaitForResults()
+    {
+        for (int i = 0; i < 240 && EngineHost.LoadedLevelName != "Results"; i++)
+        {
+            GameObject hud = GameObject.Find("UIContainer/pScoreHud");
+            if (hud != null)
+            {
+                lastHudScore = hud.GetComponent<SpriteText>().Text;
+            }
+            Do("wait 0.5");
         }
         Assert.Equal("Results", EngineHost.LoadedLevelName);
         Do("wait 0.1");
@@ -36,9 +53,9 @@ public abstract class MenuPlay : Play
     }
 
     // Test-only: the billing service's answer, raised on the stand-in's event field as the service would.
-    protected static void BillingAnswers(string eventName, params object[] args)
+    protected static void BillingAnswers(System.Type manager, string eventName, params object[] args)
     {
-        FieldInfo field = typeof(IABAndroidManager).GetField(eventName, BindingFlags.Static | BindingFlags.NonPublic);
+        FieldInfo field = manager.GetField(eventName, BindingFlags.Static | BindingFlags.NonPublic);
         System.Delegate handlers = (System.Delegate)field.GetValue(null);
         Assert.NotNull(handlers);
         handlers.DynamicInvoke(args);

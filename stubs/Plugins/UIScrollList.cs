@@ -9,6 +9,9 @@ public class UIScrollList : MonoBehaviour
     private int scrollTarget = -1;
     private float scrollLeft;
 
+    // EZ GUI's scroll position: 0 at the first item, 1 at the last (where the list last snapped).
+    public float ScrollPosition { get; private set; }
+
     public int Count
     {
         get { return items.Count; }
@@ -74,6 +77,7 @@ public class UIScrollList : MonoBehaviour
     {
         int index = scrollTarget;
         scrollTarget = -1;
+        ScrollPosition = items.Count > 1 ? (float)index / (items.Count - 1) : 0f;
         if (snappedDelegates != null && index < items.Count)
         {
             snappedDelegates(items[index]);

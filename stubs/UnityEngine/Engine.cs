@@ -30,8 +30,16 @@ namespace UnityEngine
             internal double due;
         }
 
+        // A shutdown first (OnDisable, OnDestroy to the live scripts, so their static hooks are
+        // undone), then everything is dropped.
         internal static void Reset()
         {
+            holdMessages = false;
+            pendingLoad = null;
+            foreach (GameObject go in LiveObjects())
+                if (go.transform.parent == null && !go.isDestroyed) DestroyImmediate(go);
+            destroyLater.Clear();
+            DestroyQueued();
             foreach (GameObject go in objects)
             {
                 go.isDestroyed = true;

@@ -5,7 +5,8 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        // Everything back to a fresh process: objects, scenes, time, Application, Input, plain parts.
+        // Everything back to a fresh process: the live scripts get OnDisable and OnDestroy as in a
+        // shutdown, then objects, scenes, time, Application, Input and the plain parts are reset.
         public static void Reset()
         {
             Engine.Reset();
