@@ -188,10 +188,7 @@ public static class GameScene
         Parts.Prefab(gc.TextLoading.gameObject);
 
         gc.panelManager = Parts.Panels(go, "pPanelManager");
-        GameObject store = Parts.Panel(gc.panelManager, "pnl_Store_InGame");
-        Parts.Button(store, "btnInvincibility15", gc, "OnIAPInvincibility15");
-        Parts.Button(store, "btnInvincibility40", gc, "OnIAPInvincibility40");
-        Parts.Button(store, "btnInvincibility100", gc, "OnIAPInvincibility100");
+        GameObject store = Parts.Store(gc.panelManager, "pnl_Store_InGame", gc);
         Parts.Button(store, "btnBackToPause", gc, "OnBackToPause");
         GameObject training = Parts.Panel(gc.panelManager, "pnl_HowToPlayInGame");
         Parts.Text(training, "TextHowToPlay", "Jump: left button or Space. Shoot: right button or A.");

@@ -68,10 +68,7 @@ public static class MenuScene
         Parts.Button(more, "btnMoreGame4", menu, "MoreGamesAnnoyingOrange");
         Parts.Button(more, "btnMoreGame5", menu, "MoreGamesItsFred");
 
-        GameObject store = Parts.Panel(panels, "pnl_Store");
-        Parts.Button(store, "btnInvincibility15", menu, "OnIAPInvincibility15");
-        Parts.Button(store, "btnInvincibility40", menu, "OnIAPInvincibility40");
-        Parts.Button(store, "btnInvincibility100", menu, "OnIAPInvincibility100");
+        Parts.Store(panels, "pnl_Store", menu);
 
         GameObject about = Parts.Panel(panels, "pnl_About");
         UIScrollList list = Parts.Add<UIScrollList>(about, "sListAbout");

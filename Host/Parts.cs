@@ -123,6 +123,17 @@ public static class Parts
         return Add<UIPanel>(mgr.gameObject, name).gameObject;
     }
 
+    // A store panel whose three buttons buy 15, 40 and 100 invincibilities through the script's handlers.
+    public static GameObject Store(UIPanelManager mgr, string name, MonoBehaviour script)
+    {
+        GameObject store = Panel(mgr, name);
+        foreach (string amount in new string[] { "15", "40", "100" })
+        {
+            Button(store, "btnInvincibility" + amount, script, "OnIAPInvincibility" + amount);
+        }
+        return store;
+    }
+
     public static PackedSprite Sprite(GameObject parent, string name, float length, params string[] anims)
     {
         PackedSprite ps = Add<PackedSprite>(parent, name);

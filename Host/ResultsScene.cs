@@ -32,10 +32,7 @@ public static class ResultsScene
         results.btnGCLeaderboards = Parts.Button(ui, "btnGCLeaderboards", results, "OnLeaderboards");
 
         results.panelManager = Parts.Panels(null, "resultsPanels");
-        GameObject store = Parts.Panel(results.panelManager, "pnl_Store_Results");
-        Parts.Button(store, "btnInvincibility15", results, "OnIAPInvincibility15");
-        Parts.Button(store, "btnInvincibility40", results, "OnIAPInvincibility40");
-        Parts.Button(store, "btnInvincibility100", results, "OnIAPInvincibility100");
+        GameObject store = Parts.Store(results.panelManager, "pnl_Store_Results", results);
         Parts.Button(store, "btnBackToResults", results, "OnBackToResults");
 
         GameObject loading = Parts.Child(null, "pLoadingBackground");
