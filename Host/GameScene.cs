@@ -231,14 +231,7 @@ public static class GameScene
         List<GameObject> library = new List<GameObject>();
         foreach (string name in new string[] { "pLeavesPlayer", "pLeavesEnemy", "pPetalsPlayer", "pPetalsEnemy" })
         {
-            GameObject go = new GameObject(name);
-            Parts.Render(go, null);
-            ParticleEmitter pe = go.AddComponent<ParticleEmitter>();
-            pe.maxEnergy = 0.5f;
-            pe.minEmission = 3f;
-            pe.maxEmission = 6f;
-            go.AddComponent<SpecialEffect>().isOneShot = true;
-            library.Add(Parts.Prefab(go));
+            library.Add(Parts.Particles(name, 0.5f, 3f, 6f));
         }
         library.Add(Effect("pRocketStream", 1f));
         library.Add(Effect("pFlowerMeshMuzzleFlash", 0.3f));

@@ -134,14 +134,7 @@ public static class MenuScene
         GameObject flash = Parts.Child(null, "pFlowerMeshMuzzleLargeFlash");
         Parts.Render(flash, null);
         flash.AddComponent<SpecialEffect>().maxLife = 0.3f;
-        GameObject leaves = Parts.Child(null, "pLeavesPlayer");
-        Parts.Render(leaves, null);
-        ParticleEmitter emitter = leaves.AddComponent<ParticleEmitter>();
-        emitter.maxEnergy = 1;
-        emitter.minEmission = 5;
-        emitter.maxEmission = 10;
-        leaves.AddComponent<SpecialEffect>().isOneShot = true;
-        effects.specialEffectsLibrary = new GameObject[] { Parts.Prefab(flash), Parts.Prefab(leaves) };
+        effects.specialEffectsLibrary = new GameObject[] { Parts.Prefab(flash), Parts.Particles("pLeavesPlayer", 1f, 5f, 10f) };
     }
 
     static GameObject AboutPage(UIScrollList list, string name)

@@ -134,6 +134,19 @@ public static class Parts
         return store;
     }
 
+    // A one-shot particle effect prefab (leaves, petals) with its emitter's life and emission.
+    public static GameObject Particles(string name, float energy, float minEmission, float maxEmission)
+    {
+        GameObject go = new GameObject(name);
+        Render(go, null);
+        ParticleEmitter pe = go.AddComponent<ParticleEmitter>();
+        pe.maxEnergy = energy;
+        pe.minEmission = minEmission;
+        pe.maxEmission = maxEmission;
+        go.AddComponent<SpecialEffect>().isOneShot = true;
+        return Prefab(go);
+    }
+
     public static PackedSprite Sprite(GameObject parent, string name, float length, params string[] anims)
     {
         PackedSprite ps = Add<PackedSprite>(parent, name);
