@@ -10,7 +10,7 @@ public static class Device
     // When set, each frame lasts its real length (the host sets it when input is a terminal).
     public static bool RealTime;
 
-    // model, width and height pick another device (a test's Kindle, Nook or iPad-sized screen).
+    // model, width and height pick another device (--model and --screen, or a test's Kindle, Nook or iPad-sized screen).
     public static void Start(bool lite, string dataPath, int seed, string model = "Android Phone", int width = 800, int height = 480)
     {
         EngineHost.Reset();
@@ -92,7 +92,10 @@ public static class Device
                 Frames(1);
                 return null;
             case "alert":
-                EtceteraAndroid.DeviceAnswerAlert(arg);
+                if (!EtceteraAndroid.DeviceAnswerAlert(arg))
+                {
+                    return "no open alert " + arg;
+                }
                 Frames(1);
                 return null;
             case "background":
@@ -179,12 +182,16 @@ public static class Device
         return null;
     }
 
-    // Prints every active SpriteText: its object's name and its text.
+    // Prints every active SpriteText and GUIText: its object's name and its text.
     public static void Show()
     {
         foreach (SpriteText text in UnityEngine.Object.FindObjectsOfType(typeof(SpriteText)))
         {
             Console.WriteLine(text.name + ": " + text.Text);
+        }
+        foreach (GUIText text in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+        {
+            Console.WriteLine(text.name + ": " + text.text);
         }
     }
 }

@@ -109,6 +109,9 @@ public static class MenuScene
         GameObject options = Parts.Panel(panels, "pnl_Options");
         menu.sliderMusicVolume = Parts.Add<UISlider>(options, "sliderMusicVolume");
         menu.sliderSFXVolume = Parts.Add<UISlider>(options, "sliderSFXVolume");
+        // At the volumes the Init scene sets.
+        menu.sliderMusicVolume.defaultValue = 1;
+        menu.sliderSFXVolume.defaultValue = 1;
 
         Parts.Panel(panels, "pnl_HowToPlay");
         Parts.Text(Parts.Panel(panels, "pnl_Loading"), "TextLoading", "Loading...");

@@ -11,6 +11,9 @@ public static class Program
         bool lite = false;
         string data = null;
         int seed = Environment.TickCount;
+        string model = "Android Phone";
+        int width = 800, height = 480;
+        bool apps = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--lite")
@@ -26,15 +29,32 @@ public static class Program
             {
                 seed = int.Parse(args[++i]);
             }
+            else if (args[i] == "--model" && i + 1 < args.Length)
+            {
+                model = args[++i];
+            }
+            else if (args[i] == "--screen" && i + 1 < args.Length && args[i + 1].Split('x').Length == 2)
+            {
+                string[] size = args[++i].Split('x');
+                width = int.Parse(size[0]);
+                height = int.Parse(size[1]);
+            }
+            else if (args[i] == "--apps")
+            {
+                apps = true;
+            }
             else
             {
-                Console.Error.WriteLine("usage: Host [--lite] [--data DIR] [--seed N]   (commands on standard input)");
+                Console.Error.WriteLine("usage: Host [--lite] [--data DIR] [--seed N] [--model NAME] [--screen WxH] [--apps]   (commands on standard input)");
                 return 2;
             }
         }
         bool terminal = !Console.IsInputRedirected;
         Device.RealTime = terminal;
-        Device.Start(lite, data, seed);
+        Device.Start(lite, data, seed, model, width, height);
+        // The Facebook and Twitter apps installed on the phone.
+        FacebookAndroid.deviceHasApp = apps;
+        TwitterAndroid.deviceHasApp = apps;
         if (terminal)
         {
             RunLive();

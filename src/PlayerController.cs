@@ -246,11 +246,12 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
         // The HUDs subscribe in their Start, which has run for every object of the scene by the
-        // first Update.
+        // first Update. The tier shift tells the game manager, GUI and platforms the starting tier.
         if (!startingFlowerPowerSent)
         {
             startingFlowerPowerSent = true;
             OnSetStartingFlowerPower(flowerPowerTier);
+            OnShiftFlowerPowerTier(flowerPowerTier);
         }
 
         if (invincibleTimeLeft > 0f)

@@ -34,17 +34,13 @@ public abstract class InPlay : Play
             Do("tap btnDismissTraining");
         }
         player = Find<PlayerController>();
-        shifted = false;
-        player.ShiftFlowerPowerTier += delegate { shifted = true; };
         Assert.True(Until(() => State == GAMESTATE.GAME, 15), "the intro never ended");
     }
 
-    bool shifted;
-
-    // The score multiplier: the round's 0.75 until the first tier shift, then the tier's.
+    // The score multiplier: the tier's, from the start.
     protected float Multiplier
     {
-        get { return shifted ? new float[] { 0.75f, 1f, 1.5f, 2f, 2.5f }[player.FlowerPowerTier] : 0.75f; }
+        get { return new float[] { 0.75f, 1f, 1.5f, 2f, 2.5f }[player.FlowerPowerTier]; }
     }
 
     // Steps frames until done holds or the seconds (frames at 30 a second) run out; false then.

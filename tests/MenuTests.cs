@@ -111,10 +111,10 @@ public class MenuTests : MenuPlay
         Assert.Equal(0.25f, Managers.SoundMgr.volumeMusic);
         Assert.Equal(0.25f, GameObject.Find("pManagers/pAudBackground").audio.volume);
         Assert.DoesNotContain("Sound: sfx4", Printed());
-        Do("slide sliderSFXVolume 0.5");
-        Assert.Equal(0.5f, Managers.SoundMgr.volumeSFX);
-        Assert.Equal(0.5f, GameObject.Find("pManagers/pAudSFX").audio.volume);
-        Assert.Contains("Sound: sfx4", Printed());
+        Do("slide sliderSFXVolume 0");
+        Assert.Equal(0f, Managers.SoundMgr.volumeSFX);
+        Assert.Equal(0f, GameObject.Find("pManagers/pAudSFX").audio.volume);
+        Assert.Contains("Sound: sfx4 (volume 0)", Printed());
     }
 
     [Fact]

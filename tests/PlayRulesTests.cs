@@ -32,7 +32,6 @@ public class PlayRulesTests : InPlay
             Assert.Equal((int)(bases[i] * changes[i].Value), changes[i].Key);
         }
         int[] amounts = changes.Select(c => c.Key).ToArray();
-        Assert.Contains(18, amounts);
         Assert.Contains(37, amounts);
         Assert.Contains(75, amounts);
         Assert.Contains(150, amounts);
@@ -44,12 +43,12 @@ public class PlayRulesTests : InPlay
     public void Top_five_lists_take_a_run_better_than_the_lowest_and_stay_sorted()
     {
         Start();
-        PlayerPrefsX.SetIntArray("HighPointScores", new int[] { 30, 5, 80, 10, 60 });
+        PlayerPrefsX.SetIntArray("HighPointScores", new int[] { 30, 5, 100, 10, 60 });
         PlayerPrefsX.SetIntArray("HighDistanceScores", new int[] { 300, 50, 400, 100, 200 });
         int score = Die(), distance = PlayerPrefs.GetInt("CurrentDistanceScore");
-        Assert.InRange(score, 31, 59);
+        Assert.InRange(score, 61, 99);
         Assert.InRange(distance, 201, 299);
-        Assert.Equal(new int[] { 10, 30, score, 60, 80 }, PlayerPrefsX.GetIntArray("HighPointScores", 0, 5));
+        Assert.Equal(new int[] { 10, 30, 60, score, 100 }, PlayerPrefsX.GetIntArray("HighPointScores", 0, 5));
         Assert.Equal(new int[] { 100, 200, distance, 300, 400 }, PlayerPrefsX.GetIntArray("HighDistanceScores", 0, 5));
 
         // The same run again, equal to the lowest kept: the lists stay as they are.

@@ -269,10 +269,10 @@ public class PlayTests : InPlay
     {
         EnterPlay();
         PowerUp box = Take(p => p is PowerUpPointsBonus);
-        Assert.Equal((int)(((PowerUpPointsBonus)box).pointBonusValue * 0.75f), gained);
+        Assert.Equal(((PowerUpPointsBonus)box).pointBonusValue, gained);
 
         Take(p => p is PowerUpFlowerPower);
-        Assert.Equal(37, gained);
+        Assert.Equal(50, gained);
         Assert.Equal(2, player.FlowerPowerTier);
         Assert.Equal(2, Petals);
 
@@ -390,7 +390,8 @@ public class PlayTests : InPlay
         Assert.True(Drive(() => player.FlowerPowerTier == 4, 120));
         Assert.Contains("g_Nirvana Achieved", Seen());
         Do("wait 3");
-        Assert.True(Near(sky.color, gm.CurrentEnvironment == ENVIRONMENTS.TRAINYARD ? gm.tier4_SkyPlane_Train_Diffuse : gm.tier4_SkyPlane_Construction_Diffuse));
+        Color[] nirvana = { gm.tier4_SkyPlane_Neighborhood_Diffuse, gm.tier4_SkyPlane_CityRoof_Diffuse, gm.tier4_SkyPlane_Train_Diffuse, gm.tier4_SkyPlane_Construction_Diffuse };
+        Assert.True(Near(sky.color, nirvana[(int)gm.CurrentEnvironment - 1]));
     }
 
     static bool Near(Color a, Color b)

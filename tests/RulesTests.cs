@@ -96,7 +96,7 @@ public class RulesTests : MenuPlay
 
         // Kindle buys through Amazon with its own product names.
         Start(false, "Kindle Fire", 1024, 600);
-        Do("wait 5", "alert OK", "tap btnStore", "wait 2");
+        Do("wait 5", "tap btnStore", "wait 2");
         Printed();
         Do("tap btnInvincibility15");
         Assert.Contains("Amazon store: purchase of FWFW_IAP_15_INV not paid", Printed());
@@ -160,7 +160,6 @@ public class RulesTests : MenuPlay
         string nook = Printed();
         Assert.Contains("Analytics: session started, key YOUR_FLURRY_API_KEY_NOOK_TABLET", nook);
         Assert.DoesNotContain("Review prompt", nook);
-        Do("alert OK");
         PlayToResults();
         Do("tap btnTwitter", "alert OK", "tap btnFaceBook");
         nook = Printed();
@@ -215,8 +214,10 @@ public class RulesTests : MenuPlay
 
         Start(false, "iPad", 1024, 768);
         Application.platform = RuntimePlatform.IPhonePlayer;
-        Do("wait 5", "alert OK", "tap btnPlay", "wait 3");
+        Do("wait 5", "tap btnPlay", "wait 3");
         Assert.Equal("Game", EngineHost.LoadedLevelName);
+        // At full screen the letterbox alone would give 4:3; the 3:2 is the camera's own aspect.
+        Camera.main.rect = new Rect(0, 0, 1, 1);
         Assert.Equal(1.5f, Camera.main.aspect, 3);
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource (play state only, on the real clock; no sound: a one-shot prints its clip's name)
+// Stand-in for the Unity engine: AudioSource (play state only, on the real clock; no sound: a clip started by Play or a one-shot prints its name, a one-shot below full volume its volume too)
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +34,7 @@ namespace UnityEngine
             }
             if (clip != null)
             {
+                System.Console.WriteLine("Sound: " + clip.name);
                 playing = true;
                 time = 0f;
             }
@@ -60,7 +61,8 @@ namespace UnityEngine
         {
             if (clip != null)
             {
-                System.Console.WriteLine("Sound: " + clip.name);
+                float shotVolume = volume * volumeScale;
+                System.Console.WriteLine("Sound: " + clip.name + (shotVolume < 1f ? " (volume " + shotVolume.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")" : ""));
                 if (shots.Count == 0 && !playing)
                 {
                     lastReal = Time.realtimeSinceStartup;
