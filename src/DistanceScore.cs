@@ -30,7 +30,7 @@ public class DistanceScore : MonoBehaviour
 		DistanceTraveled = 0f;
 		pPlayerController.UpdateDistanceTraveled += new PlayerController.PlayerControllerEventHandler<float>( DistanceChanged );
 	}
-	void OnDisable()
+	void OnDestroy()
 	{
 		// A fresh delegate for the same method still removes the subscription made in Start.
 		pPlayerController.UpdateDistanceTraveled -= new PlayerController.PlayerControllerEventHandler<float>( DistanceChanged );

@@ -188,11 +188,11 @@ public class EnemyManager : MonoBehaviour {
 	/// position where it died.
 	/// </summary>
 	void EnemyDied(GameObject deadEnemy) {
+		enemyController = (EnemyController)deadEnemy.GetComponent (typeof(EnemyController));
+		
 		OnEnemyWasKilled(enemyController.scoreValue, deadEnemy.transform.position);
 		
 		deadEnemy.transform.position = offScreenSpawnPos;
-
-		enemyController = (EnemyController)deadEnemy.GetComponent (typeof(EnemyController));
 		
 		if (liveEnemyTable.ContainsKey(enemyController.EnemyIDNum)) {
 			liveEnemyTable.Remove(enemyController.EnemyIDNum);
@@ -200,7 +200,9 @@ public class EnemyManager : MonoBehaviour {
 			Debug.LogError("ERROR: " + gameObject.name + ") EnemyDied and liveEnemyTable doesn't contain enemyIDNum (" + enemyController.EnemyIDNum.ToString() + ")");
 		}
 		
-		freeEnemiesQ.Enqueue(deadEnemy);
+		if (!freeEnemiesQ.Contains(deadEnemy)) {
+			freeEnemiesQ.Enqueue(deadEnemy);
+		}
 	}
 	
 	/// <summary>

@@ -37,6 +37,8 @@ public class FragileWalkway : MonoBehaviour {
 			// The coroutine plays the same clip again at speed 1, so the break starts forward even
 			// if a previous reset left its speed at -1.
 			boardAnimation.Play(breakAnimationName, PlayMode.StopAll);
+			// An earlier exit's pending reset is dropped so it cannot rewind this break.
+			StopAllCoroutines();
 			StartCoroutine(PlayAndReset());
 		}
 	}

@@ -231,6 +231,7 @@ public class GUIController : MonoBehaviour {
 			platformManager.PlayerEnterEpicEvent -= PlayerEntersEpicEvent;
 			platformManager.PlayerExitsEpicEvent -= PlayerExitsEpicEvent;
 			platformManager.ShowDistanceToFlagMarker -= ShowDistanceToFlagMarker;
+			platformManager.PlayerPoweredUpInvincibility -= PlayerGotInvincibility;
 		}
 		
 		if (scriptedEventsManagerObj != null) {
@@ -420,8 +421,10 @@ public class GUIController : MonoBehaviour {
 		blinkInvincibility = true;
 		blinkTimeTimer = 0f;
 		blinkInvincCount = 0;
+		float lastCheckTime = Time.time;
 		while(blinkInvincibility) {
-			blinkTimeTimer += Time.deltaTime;
+			blinkTimeTimer += Time.time - lastCheckTime;
+			lastCheckTime = Time.time;
 			// Each cycle lasts off plus on time (0.5 s). Cycle n starts once the timer passes n ×
 			// 0.5 s, hides the button, and shows it again blinkOffTime (0.25 s) later.
 			if (blinkTimeTimer > blinkOffTime * blinkInvincCount + blinkOnTime * blinkInvincCount) {

@@ -745,6 +745,7 @@ public class GameManager : MonoBehaviour
             if (cityRoofReached < 1)
             {
                 EncryptedPlayerPrefs.SetInt(cityRoofReachedString, 1);
+                cityRoofReached = 1;
                 Dictionary<string, string> flurryParams = new Dictionary<string, string>();
                 flurryParams.Add("Attempts", numAttemptsReachCityRoof.ToString());
                 FlurryAndroid.logEvent("g_Attempts To Reach Rooftops", flurryParams, false);

@@ -46,9 +46,9 @@ public class HealthHud : MonoBehaviour {
 	
 	public void ChangeFlowerPower(int amount) {
 		if (maxFlowerPower < flowerPower + amount) {
-			amount = maxFlowerPower - flowerPower - 1;
+			amount = maxFlowerPower - flowerPower;
 		} else if (-1 > flowerPower + amount) {
-			amount = -flowerPower;
+			amount = -1 - flowerPower;
 		}
 		
 		// Power changes are relative, so the starting power is also applied as an amount added to

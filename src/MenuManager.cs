@@ -94,6 +94,11 @@ public class MenuManager : MonoBehaviour {
 		{
 			btnBackMenu.gameObject.SetActiveRecursively(false);
 		}
+	}
+		
+	void OnEnable () {
+		EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonClicked;
+		MenuCamera.CameraTransitionComplete += CameraTransitionComplete;
 		
 		//Handle setting IAP flags
 		if (Managers.StoreMgr != null) {
@@ -102,11 +107,6 @@ public class MenuManager : MonoBehaviour {
 			Managers.StoreMgr.StorePurchaseFailed += StorePurchaseFinished;
 			Managers.StoreMgr.StorePurchaseCancelled += StorePurchaseFinished;
 		}
-	}
-		
-	void OnEnable () {
-		EtceteraAndroidManager.alertButtonClickedEvent += AlertButtonClicked;
-		MenuCamera.CameraTransitionComplete += CameraTransitionComplete;
 	}
 	
 	void OnDisable () {

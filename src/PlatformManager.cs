@@ -159,7 +159,7 @@ public class PlatformManager : MonoBehaviour {
                 tempVector3.x += offsetY * -100f;
                 tempVector3.z += offsetY * -100f;
                 gameObj = Instantiate(platformLibraryObj, tempVector3, Quaternion.identity) as GameObject;
-				platform = platformLibraryObj.GetComponent(typeof(PlatformSegment)) as PlatformSegment;
+				platform = gameObj.GetComponent(typeof(PlatformSegment)) as PlatformSegment;
                 if (platform == null)
                 {
                     Debug.LogError("ERROR: (" + gameObject.name + ") failed to find PlatformSegment component on " + platformLibraryObj.name);
@@ -379,6 +379,8 @@ public class PlatformManager : MonoBehaviour {
         }
 		platformSpawnPool.Clear();
 		platformSpawnPool = difficultyArray.ToList<GameObject>();
+        // A piece whose only instance is still on the track waits for the next refill.
+        platformSpawnPool.RemoveAll(p => platformTable[p.name].Count == 0);
     }
 
     /// <summary>
@@ -560,8 +562,8 @@ public class PlatformManager : MonoBehaviour {
         }
         platform = platformObject.GetComponent(typeof(PlatformSegment)) as PlatformSegment;
         platformObject.transform.position = platform.nonActivePosition;
-        platformObject.SetActiveRecursively(false);
         ResetBackgroundWarp(platformObject);
+        platformObject.SetActiveRecursively(false);
         SpawnedPlatforms.Remove(platformObject);
         // Transition pieces stay referenced only by transitionTable and are not queued again.
         if (!platform.IsTransitionPlatform)

@@ -213,10 +213,15 @@ public class ResultsManager : MonoBehaviour
 
 	System.Collections.IEnumerator BringInStorePanel()
 	{	
-		// The panel slides in first and the results buttons are hidden a second later;
-		// OnBackToResults must re-enable exactly this set of buttons.
+		// The panel slides in first and the results buttons are hidden a second later, unless
+		// the panel was dismissed meanwhile; OnBackToResults must re-enable exactly this set of
+		// buttons.
 		panelManager.BringIn("pnl_Store_Results");
 		yield return new WaitForSeconds(1.0f);
+		if(!isStorePanelActive)
+		{
+			yield break;
+		}
 
 		btnMenu.gameObject.active = false;
 		btnTwitter.gameObject.active = false;

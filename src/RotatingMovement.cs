@@ -23,7 +23,8 @@ public class RotatingMovement : MonoBehaviour {
 		set {
 			spin = value;
 			if (spin) {
-				//start the Coroutine for spin RotateObject
+				//start the Coroutine for spin RotateObject, ending any loop already running
+				StopAllCoroutines();
 				StartCoroutine(RotateObject());
 			}
 		}

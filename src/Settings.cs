@@ -87,9 +87,8 @@ public class Settings : MonoBehaviour
 		// OnLevelWasLoaded after each load.
 		DontDestroyOnLoad(this);
 		
-       // A timeout of 0 equals SleepTimeout.NeverSleep, so the screen never dims while the game is
-       // running.
-       Screen.sleepTimeout = 0;
+       // The screen never dims while the game is running.
+       Screen.sleepTimeout = SleepTimeout.NeverSleep;
        Input.multiTouchEnabled = true;
        TouchScreenKeyboard.autorotateToPortrait = false;
        TouchScreenKeyboard.autorotateToPortraitUpsideDown = false;

@@ -80,7 +80,7 @@ public class SoundManager : MonoBehaviour {
 				break;
 			case Fade.Out:
 				ptrBackgroundAudio.volume -= pFadeSpeed;
-				if(ptrBackgroundAudio.volume < 0) {
+				if(ptrBackgroundAudio.volume <= 0) {
 					pFadeDir = Fade.None;
 					ptrBackgroundAudio.volume = 0;
 				}

@@ -14,11 +14,11 @@ public class VerySimpleXml{
 	public static string Indent(int num)
 	{
 		string syms = "	";
-		// The string doubles on each pass, giving 2^(num-1) tabs: 1 gives one tab and 3 gives
-		// four, while zero or less still gives one.
+		// One tab is added on each pass, giving num tabs: 1 gives one tab and 3 gives three, while
+		// zero or less still gives one.
 		for(int i=0; i<num-1;i++)
 		{
-			syms+=syms;
+			syms+="	";
 		}
 		return syms;
 	}

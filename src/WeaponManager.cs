@@ -64,8 +64,10 @@ public class WeaponManager : MonoBehaviour {
 
     // Get Player GameObject Reference for later
     playerObj = GameObject.FindWithTag("Player");
-    if (playerObj == null)
+    if (playerObj == null) {
       Debug.LogError("ERROR: (" + name + ") failed to find Player object");
+      return;
+    }
 
     // Get Player component reference
     playerController = (PlayerController)playerObj.GetComponent(typeof(PlayerController));
@@ -82,7 +84,8 @@ public class WeaponManager : MonoBehaviour {
     GameObject enemyManagerObj = GameObject.Find(pEnemyManager.name);
 		if(enemyManagerObj != null) {
 			enemyManager = (EnemyManager) enemyManagerObj.GetComponent<EnemyManager>();
-			enemyManager.EnemyShoots += EnemyShoots;
+			if(enemyManager != null)
+				enemyManager.EnemyShoots += EnemyShoots;
 		} else
 			Debug.LogError("ERROR: (" + name + ") failed to find EnemyManager - " + pEnemyManager.name);
 		
@@ -93,6 +96,12 @@ public class WeaponManager : MonoBehaviour {
     if(enemyManager != null)
 			enemyManager.EnemyShoots -= EnemyShoots;
 
+	}
+	
+	void OnDestroy() {
+    // the player subscription is made once, in Start
+    if(playerController != null)
+      playerController.PlayerShoots -= PlayerShoots;
 	}
 	
   // instantiates a bullet of passed in type and puts bullet into the corresponding pool Queue
@@ -115,8 +124,8 @@ public class WeaponManager : MonoBehaviour {
 			bullet.BulletOffScreen += ReuseBullet; // add the listener ref
 			bullet.BulletType = typeOfBullet;
 		}
-    // Uses bullet without a null check, so a prefab lacking a Bullet component throws here.
-    if (bullet.BulletType == BULLETTYPE.PLAYERBULLET)
+    // The requested type picks the queue, so a prefab lacking a Bullet component is pooled too.
+    if (typeOfBullet == BULLETTYPE.PLAYERBULLET)
       freePlayerBulletsQ.Enqueue(bulletObj);
     else
       freeEnemyBulletsQ.Enqueue(bulletObj);

@@ -17,6 +17,7 @@ public class MenuTests : MenuPlay
         Assert.Equal("MainMenu", EngineHost.LoadedLevelName);
         Assert.True(Managers.SettingsMgr != null && Managers.SoundMgr != null && Managers.FileSaverMgr != null);
         Assert.True(Managers.StoreMgr.IsBillingSupported);
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         Assert.Equal(new int[5], Managers.ScoreMgr.ScoresList);
         AudioSource music = GameObject.Find("pManagers/pAudBackground").audio;
         Assert.Equal("music0", music.clip.name);
@@ -115,6 +116,11 @@ public class MenuTests : MenuPlay
         Assert.Equal(0f, Managers.SoundMgr.volumeSFX);
         Assert.Equal(0f, GameObject.Find("pManagers/pAudSFX").audio.volume);
         Assert.Contains("Sound: sfx4 (volume 0)", Printed());
+
+        // Once music has faded out, a new volume holds.
+        Managers.SoundMgr.FadeMusic(SoundManager.Fade.Out);
+        Do("wait 1", "slide sliderMusicVolume 0.75", "wait 1");
+        Assert.Equal(0.75f, GameObject.Find("pManagers/pAudBackground").audio.volume);
     }
 
     [Fact]

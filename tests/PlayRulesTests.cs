@@ -100,4 +100,25 @@ public class PlayRulesTests : InPlay
         Assert.Subset(new HashSet<PlatformSegment>(order.Skip(20).Take(4)), new HashSet<PlatformSegment>(order.Skip(1).Take(3)));
         Assert.Same(order[4], order[24]);
     }
+
+    [Fact]
+    public void A_zone_longer_than_its_pieces_refills_the_draw_with_the_pieces_not_on_the_track()
+    {
+        EnterPlay();
+        // Twelve pieces a zone from four; this seed draws the piece still on the track at a refill.
+        Random.seed = 2;
+        Find<PlatformManager>().numPlatformsPerEnvironment = 12;
+        List<PlatformSegment> order = new List<PlatformSegment>();
+        Assert.True(Drive(delegate
+        {
+            foreach (PlatformSegment piece in Active<PlatformSegment>().Where(p => p.transform.position.y > -100f && (order.Count == 0 || p.transform.position.x > order.Last().transform.position.x)).OrderBy(p => p.transform.position.x))
+            {
+                Assert.Equal(80f + 160f * order.Count, piece.transform.position.x);
+                order.Add(piece);
+            }
+            return order.Count == 12;
+        }, 240));
+        Assert.Equal(new string[] { "pIN" }.Concat(Enumerable.Repeat("pN0", 11)), order.Select(p => p.name.Substring(0, 3)));
+        Assert.Equal(0, EngineHost.ExceptionCount);
+    }
 }

@@ -382,6 +382,10 @@ public class PlayTests : InPlay
         Assert.True(Drive(() => player.FlowerPowerTier == 2, 120));
         Do("wait 4");
         Assert.All(Active<MorphTargets>().Where(m => m.transform.position.y > -100f), m => Assert.Equal(1f, m.attributeProgress[0]));
+        // A warped piece is parked unwarped.
+        PlatformSegment passed = Active<PlatformSegment>().Where(p => p.transform.position.y > -100f).OrderBy(p => p.transform.position.x).First();
+        Assert.True(Drive(() => !passed.gameObject.active, 60));
+        Assert.All(passed.GetComponentsInChildren<MorphTargets>(true), m => Assert.Equal(0f, m.attributeProgress[0]));
         Assert.True(Drive(() => player.FlowerPowerTier == 3, 120));
         Do("wait 3");
         Assert.All(Active<PlatformSegment>().Where(p => p.transform.position.y > -100f),
@@ -469,6 +473,13 @@ public class PlayTests : InPlay
         Assert.True(TakeABullet());
         Assert.Equal(1, Petals);
         Assert.Equal(new int[] { 2 }, Enumerable.Range(0, 6).Where(Bar));
+
+        // The health bar stops at the most power and at one below none.
+        HealthHud health = Find<HealthHud>();
+        health.ChangeFlowerPower(9);
+        Assert.Equal(new int[] { 5 }, Enumerable.Range(0, 6).Where(Bar));
+        health.ChangeFlowerPower(-9);
+        Assert.Equal(new int[] { 0 }, Enumerable.Range(0, 6).Where(Bar));
     }
 
     static bool Bar(int i)

@@ -78,6 +78,10 @@ public class ResultsTests : MenuPlay
         Assert.False(Shown("pnl_Store_Results"));
         Assert.True(Shown("pResultsManager/btnStore"));
 
+        // Back before the panel's second is up: the buttons stay.
+        Do("tap btnStore", "wait 0.5", "tap btnBackToResults", "wait 1");
+        Assert.True(Shown("pResultsManager/btnPlay") && Shown("pResultsManager/btnTwitter") && Shown("pResultsManager/btnMenu"));
+
         // A double tap on replay starts one game.
         GameObject play = GameObject.Find("pResultsManager/btnPlay");
         EZGUIDevice.Tap(play);

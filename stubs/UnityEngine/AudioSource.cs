@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AudioSource (play state only, on the real clock; no sound: a clip started by Play or a one-shot prints its name, a one-shot below full volume its volume too)
+// Stand-in for the Unity engine: AudioSource (play state and a volume from 0 to 1 only, on the real clock; no sound: a clip started by Play or a one-shot prints its name, a one-shot below full volume its volume too)
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,8 +11,15 @@ namespace UnityEngine
         private float lastReal;
 
         public AudioClip clip;
-        public float volume = 1f;
+        private float volumeLevel = 1f;
         public bool loop;
+
+        // Held between 0 and 1.
+        public float volume
+        {
+            get { return volumeLevel; }
+            set { volumeLevel = Mathf.Clamp01(value); }
+        }
 
         // Seconds into the clip.
         public float time;

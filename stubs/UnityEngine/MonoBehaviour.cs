@@ -12,6 +12,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.StopCoroutines(this, c => true);
+        }
+
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time);
