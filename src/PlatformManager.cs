@@ -291,7 +291,7 @@ public class PlatformManager : MonoBehaviour {
             }
             else
             {
-                difficultyArray = environmentArray[platformDifficulty] as ArrayList;
+                difficultyArray = environmentArray[platformDifficulty];
                 difficultyArray.Add(levelSegment);
                 environmentArray[platformDifficulty] = difficultyArray;
                 continue;
@@ -574,7 +574,7 @@ public class PlatformManager : MonoBehaviour {
             objectName = objectName.Remove(objectName.Length - 7, 7);
             if (platformTable.ContainsKey(objectName))
             {
-                platformQ = platformTable[objectName] as Queue;
+                platformQ = platformTable[objectName];
                 platformQ.Enqueue(platformObject);
             }
             else
@@ -905,7 +905,7 @@ public class PlatformManager : MonoBehaviour {
             gameObj = list[Random.Range(0, list.Count)];
             if (gameObj != null)
             {
-                powerUpArray = powerUpTable[gameObj.name] as ArrayList;
+                powerUpArray = powerUpTable[gameObj.name];
                 powerUpQ = powerUpArray[0] as Queue;
                 gameObj = powerUpQ.Dequeue() as GameObject;
                 powerUpSet.Add(gameObj);
@@ -921,7 +921,7 @@ public class PlatformManager : MonoBehaviour {
                 gameObj = list[Random.Range(0, list.Count)];
                 if (gameObj != null)
                 {
-                    powerUpArray = powerUpTable[gameObj.name] as ArrayList;
+                    powerUpArray = powerUpTable[gameObj.name];
                     powerUpQ = powerUpArray[0] as Queue;
                     gameObj = powerUpQ.Dequeue() as GameObject;
                     powerUpSet.Add(gameObj);
@@ -943,7 +943,7 @@ public class PlatformManager : MonoBehaviour {
                 gameObj = list[i];
                 if (gameObj != null)
                 {
-                    powerUpArray = powerUpTable[gameObj.name] as ArrayList;
+                    powerUpArray = powerUpTable[gameObj.name];
                     powerUpQ = powerUpArray[0] as Queue;
                     gameObj = powerUpQ.Dequeue() as GameObject;
                     powerUpSet.Add(gameObj);
@@ -956,7 +956,7 @@ public class PlatformManager : MonoBehaviour {
                 gameObj = list[0];
                 if (gameObj != null)
                 {
-                    powerUpArray = powerUpTable[gameObj.name] as ArrayList;
+                    powerUpArray = powerUpTable[gameObj.name];
                     powerUpQ = powerUpArray[0] as Queue;
                     gameObj = powerUpQ.Dequeue() as GameObject;
                     powerUpSet.Add(gameObj);
@@ -974,7 +974,7 @@ public class PlatformManager : MonoBehaviour {
         if (powerUpSet.Count > 0)
         {
             index = Random.Range(0, powerUpSet.Count);
-            powerUpObj = powerUpSet[index] as GameObject;
+            powerUpObj = powerUpSet[index];
             powerUpSet.RemoveAt(index);
             powerUpObj.SetActiveRecursively(true);
             tempVector3 = location.position;
@@ -1048,7 +1048,7 @@ public class PlatformManager : MonoBehaviour {
         // Strips the 7-character "(Clone)" suffix so the name matches the prefab key in
         // powerUpTable.
         objectName = objectName.Remove(objectName.Length - 7, 7);
-        powerUpArray = powerUpTable[objectName] as ArrayList;
+        powerUpArray = powerUpTable[objectName];
         powerUpQ = powerUpArray[0] as Queue;
         powerUpQ.Enqueue(sender);
     }

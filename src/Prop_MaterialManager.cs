@@ -94,7 +94,7 @@ public class Prop_MaterialManager : MonoBehaviour {
 		}
 		// Ratio of the longer screen side to the chosen target's width, e.g. 1136 picks
 		// iPhoneRetina (960), giving 1136/960 ≈ 1.18; an exact match yields 1.0.
-		m_ScaleFactor = res == (int)what ? 1.0f : (float)res / ((float)((int)what));
+		m_ScaleFactor = res == (int)what ? 1.0f : (float)res / (int)what;
 		m_Target = what;
 	}
 	

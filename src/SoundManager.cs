@@ -56,14 +56,14 @@ public class SoundManager : MonoBehaviour {
 		if(ptrBackground==null)
 			Debug.LogError("ERROR: (" + gameObject.name + ") coudn't find + " + bgName);
 		ptrBackgroundTransform = ptrBackground.transform;
-		ptrBackgroundAudio = (AudioSource)ptrBackground.audio;
+		ptrBackgroundAudio = ptrBackground.audio;
 		
 		string sfxName = "pManagers/pAudSFX"; 
 		ptrSFX = GameObject.Find(sfxName);
 		if(ptrSFX==null)
 			Debug.LogError("ERROR: (" + gameObject.name + ") coudn't find + " + sfxName);
 		ptrSFXTransform = ptrSFX.transform;
-		ptrSFXAudio = (AudioSource)ptrSFX.audio;
+		ptrSFXAudio = ptrSFX.audio;
 	}
 	
 	

@@ -83,7 +83,7 @@ public class WeaponManager : MonoBehaviour {
     // find it, get a reference, or return
     GameObject enemyManagerObj = GameObject.Find(pEnemyManager.name);
 		if(enemyManagerObj != null) {
-			enemyManager = (EnemyManager) enemyManagerObj.GetComponent<EnemyManager>();
+			enemyManager = enemyManagerObj.GetComponent<EnemyManager>();
 			if(enemyManager != null)
 				enemyManager.EnemyShoots += EnemyShoots;
 		} else
