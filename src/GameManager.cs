@@ -709,7 +709,7 @@ public class GameManager : MonoBehaviour
     {
         // The cast truncates toward zero after scaling. At tier 0, 50 * 0.75 gives 37; at tier 4,
         // 50 * 2.5 gives 125.
-        ChangeScore((int)(50f * currentScoreMultiplier), location);
+        ChangeScore((int)((int)POINTSYSTEM.GETFLOWER * currentScoreMultiplier), location);
     }
 
     //When the player collects a points bonus object
@@ -721,7 +721,7 @@ public class GameManager : MonoBehaviour
     //When the player collects an invincibility bonus object
     private void PlayerGotInvincibility(float time, Vector3 location)
     {
-        ChangeScore((int)(100f * currentScoreMultiplier), location);
+        ChangeScore((int)((int)POINTSYSTEM.INVINCIBILITY * currentScoreMultiplier), location);
     }
 
     //When the player collides with an obstacle debris
@@ -729,7 +729,7 @@ public class GameManager : MonoBehaviour
     {
         // A negative product also truncates toward zero: at tier 0, -25 * 0.75 = -18.75 becomes
         // -18; at tier 4 it is -62. The score can go below zero.
-        ChangeScore((int)(-25f * currentScoreMultiplier), location);
+        ChangeScore((int)((int)POINTSYSTEM.HITDEBRIS * currentScoreMultiplier), location);
     }
 
     //When the trigger at the end of a platform is hit
@@ -793,7 +793,7 @@ public class GameManager : MonoBehaviour
     {
         // The enemy's reported point value is not used; every kill is worth 100 times the tier
         // multiplier, e.g. 75 at tier 0.
-        ChangeScore((int)(100f * currentScoreMultiplier), location);
+        ChangeScore((int)((int)POINTSYSTEM.SHOOTENEMY * currentScoreMultiplier), location);
 
         numEnemiesKilled++;
         //This triggers when the player has killed a set number of enemies
