@@ -388,10 +388,10 @@ public class EffectsManager : MonoBehaviour
 		effectGO.transform.position = offScreenSpawnPos;
 
 		//add effect back to the special effect queue
-		SpecialEffect specialEffectINstance = effectGO.GetComponent<SpecialEffect>();
+		SpecialEffect specialEffectInstance = effectGO.GetComponent<SpecialEffect>();
 		
 		// Untracked IDs are ignored by Remove, so despawning twice does not throw here.
-		liveEffectTable.Remove(specialEffectINstance.SfxIDNum);
+		liveEffectTable.Remove(specialEffectInstance.SfxIDNum);
 		
 		//get the special effect type for the queue
 		tempString = effectGO.name;

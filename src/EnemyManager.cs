@@ -83,9 +83,9 @@ public class EnemyManager : MonoBehaviour {
 				}
 			}
 			
-			GameObject GUIController = GameObject.Find("pGUIController");
-			if (GUIController != null) {
-				guiController = GUIController.GetComponent<GUIController>();
+			GameObject guiControllerObj = GameObject.Find("pGUIController");
+			if (guiControllerObj != null) {
+				guiController = guiControllerObj.GetComponent<GUIController>();
 				if (guiController != null) {
 					guiController.Restart += RestartGame;
 				} else {
@@ -237,8 +237,8 @@ public class EnemyManager : MonoBehaviour {
 		}
 	}
 	
-	void EnemyWasShot(GameObject shootingEnemy) {
-		OnEnemyHitByBullet(shootingEnemy);
+	void EnemyWasShot(GameObject shotEnemy) {
+		OnEnemyHitByBullet(shotEnemy);
 	}
 	
 	/// <summary>

@@ -144,7 +144,7 @@ public class PlatformManager : MonoBehaviour {
 
 	void CreatePlatformTable()
 	{
-        float offsetY = 1f;
+        float offsetStep = 1f;
 		foreach (GameObject platformLibraryObj in platformLibrary)
 		{
 			platformQ = null;
@@ -156,8 +156,8 @@ public class PlatformManager : MonoBehaviour {
                 // Each parked instance gets its own off-screen spot, stepped 100 units further
                 // along x and z, so parked copies never overlap.
                 tempVector3 = offScreenSpawnPos;
-                tempVector3.x += offsetY * -100f;
-                tempVector3.z += offsetY * -100f;
+                tempVector3.x += offsetStep * -100f;
+                tempVector3.z += offsetStep * -100f;
                 gameObj = Instantiate(platformLibraryObj, tempVector3, Quaternion.identity) as GameObject;
 				platform = gameObj.GetComponent(typeof(PlatformSegment)) as PlatformSegment;
                 if (platform == null)
@@ -168,7 +168,7 @@ public class PlatformManager : MonoBehaviour {
                 RegisterObstacleListeners(gameObj);
                 gameObj.SetActiveRecursively(false);
                 platformQ.Enqueue(gameObj);
-                offsetY++;
+                offsetStep++;
 			}
             // Dictionary.Add throws on a repeated prefab name, so every library entry must have a
             // unique name.

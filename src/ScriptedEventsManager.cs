@@ -202,7 +202,7 @@ public class ScriptedEventsManager : MonoBehaviour
 		ht.Add ("x", -2.85f);
 		ht.Add ("time", cameraPanTime);
 		ht.Add ("easetype", iTween.EaseType.easeInOutQuad);
-		iTween.MoveTo(cameraManager.gameObject.gameObject, ht);
+		iTween.MoveTo(cameraManager.gameObject, ht);
 		
 		GameObject frontDoorObj = GameObject.Find("pIN(Clone)/IntroHouse/pN1IntroHouseDoor/N1IntroHouseDoor");
 		if(frontDoorObj == null) {
@@ -264,7 +264,7 @@ public class ScriptedEventsManager : MonoBehaviour
 		
 		iTweenPath tweenPath = null;
 		float playerLittleJumpTime = 0.5f;
-		Vector3[] playLittleJumpPath = tweenPath.GetPathOffset("playerLittleJumpPath", playersTransform.position);
+		Vector3[] playerLittleJumpPath = tweenPath.GetPathOffset("playerLittleJumpPath", playersTransform.position);
 		Vector3[] cameraLittleJumpPath = tweenPath.GetPathOffset("cameraLittleJumpPath", cameraTransform.position);
 		
 		//Move the player to the right and towards the dropkick camera
@@ -272,7 +272,7 @@ public class ScriptedEventsManager : MonoBehaviour
 		// Camera and player follow paired paths with the same time and linear easing, so they stay
 		// in step.
 		iTween.MoveTo(cameraManager.gameObject, iTween.Hash("path", cameraLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
-		iTween.MoveTo(playersObj, iTween.Hash("path", playLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
+		iTween.MoveTo(playersObj, iTween.Hash("path", playerLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
 		
 		yield return new WaitForSeconds(playerLittleJumpTime);
 
@@ -338,13 +338,13 @@ public class ScriptedEventsManager : MonoBehaviour
 		
 		iTweenPath tweenPath = null;
 		float playerLittleJumpTime = 0.5f;
-		Vector3[] playLittleJumpPath = tweenPath.GetPathOffset("playerLittleJumpPath", playersTransform.position);
+		Vector3[] playerLittleJumpPath = tweenPath.GetPathOffset("playerLittleJumpPath", playersTransform.position);
 		Vector3[] cameraLittleJumpPath = tweenPath.GetPathOffset("cameraLittleJumpPath", cameraTransform.position);
 		
 		//Move the player to the right and towards the dropkick camera
 		playersAnimation.CrossFade(playerController.JumpString);
 		iTween.MoveTo(cameraManager.gameObject, iTween.Hash("path", cameraLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
-		iTween.MoveTo(playersObj, iTween.Hash("path", playLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
+		iTween.MoveTo(playersObj, iTween.Hash("path", playerLittleJumpPath, "time", playerLittleJumpTime, "easetype", iTween.EaseType.linear));
 		// The jump wait is 0.05 s short of the jump tween. The fall path then starts from the
 		// player's position slightly before the jump ends.
 		yield return new WaitForSeconds(playerLittleJumpTime - 0.05f);

@@ -265,12 +265,12 @@ public class Settings : MonoBehaviour
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			bool showLoginDialog = false;
+			bool isLoggedIn = false;
 			// True means the player is already logged in and the score can be posted. False opens
 			// the login dialog instead.
-			showLoginDialog = TwitterAndroid.isLoggedIn();
+			isLoggedIn = TwitterAndroid.isLoggedIn();
 			
-			if (showLoginDialog == true)
+			if (isLoggedIn == true)
 			{
 				string postMsg = string.Empty;
 				
@@ -335,10 +335,10 @@ public class Settings : MonoBehaviour
 	{
 		if ( Application.internetReachability != NetworkReachability.NotReachable )
 		{
-			bool showLoginDialog = false;
-			showLoginDialog = FacebookAndroid.isSessionValid();
+			bool isLoggedIn = false;
+			isLoggedIn = FacebookAndroid.isSessionValid();
 			
-			if (showLoginDialog == true)
+			if (isLoggedIn == true)
 			{
 				// The caption, link and link name must be rebuilt before each dialog, because they
 				// embed the current scores and depend on the platform.
