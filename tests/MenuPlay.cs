@@ -1,4 +1,4 @@
-// T1's helpers for the menu, results and parts tests: reaching the menu and finishing a run as a user does.
+// Helpers for the menu, results and parts tests: reaching the menu and finishing a run as a user does.
 using System.Reflection;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 1-11: the start, the main menu and its panels, the store, quitting, play and the background.
+// The start, the main menu and its panels, the store, quitting, play and the background.
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +10,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job01_Boot_brings_up_the_managers_then_the_menu_intro_which_a_return_skips()
+    public void Boot_brings_up_the_managers_then_the_menu_intro_which_a_return_skips()
     {
         Start();
         Do("wait 1.8");
@@ -47,7 +47,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job02_Menu_buttons_and_flower_bulbs_bring_in_panels_and_back_returns()
+    public void Menu_buttons_and_flower_bulbs_bring_in_panels_and_back_returns()
     {
         ToMenu();
         foreach (string[] pair in new string[][] { new[] { "btnMoreGames", "pnl_MoreGames" }, new[] { "btnStore", "pnl_Store" }, new[] { "btnAbout", "pnl_About" } })
@@ -84,7 +84,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job03_Stats_show_the_saved_best_scores_and_distances_best_first()
+    public void Stats_show_the_saved_best_scores_and_distances_best_first()
     {
         ToMenu();
         PlayToResults();
@@ -103,7 +103,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job04_Options_sliders_set_the_volumes_and_the_effects_slider_plays_sound_4()
+    public void Options_sliders_set_the_volumes_and_the_effects_slider_plays_sound_4()
     {
         ToMenu();
         Do("tap btnOptionsBulb", "wait 2");
@@ -124,7 +124,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job05_About_radio_scrolls_list_and_snap_selects_radio_and_links_open()
+    public void About_radio_scrolls_list_and_snap_selects_radio_and_links_open()
     {
         ToMenu();
         Do("tap btnAbout", "wait 2");
@@ -157,7 +157,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job06_More_games_log_their_events_and_open_their_links()
+    public void More_games_log_their_events_and_open_their_links()
     {
         ToMenu();
         Do("tap btnMoreGames", "wait 2");
@@ -179,7 +179,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job07_Premium_bonus_adds_15_invincibilities_on_the_first_start_only()
+    public void Premium_bonus_adds_15_invincibilities_on_the_first_start_only()
     {
         ToMenu();
         Assert.Contains("Alert: Whoa, Wicked! - As a special thanks", Printed());
@@ -192,7 +192,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job08_Buying_invincibility_answers_unpaid_and_the_store_unlocks()
+    public void Buying_invincibility_answers_unpaid_and_the_store_unlocks()
     {
         ToMenu();
         Do("alert OK", "tap btnStore", "wait 2");
@@ -227,7 +227,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job09_Quit_asks_on_the_menu_in_play_and_on_the_results()
+    public void Quit_asks_on_the_menu_in_play_and_on_the_results()
     {
         ToMenu();
         Do("alert OK", "key Escape");
@@ -250,7 +250,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job10_Play_brings_in_loading_moves_the_camera_and_loads_the_game()
+    public void Play_brings_in_loading_moves_the_camera_and_loads_the_game()
     {
         ToMenu();
         Do("tap btnPlay");
@@ -266,7 +266,7 @@ public class MenuTests : MenuPlay
     }
 
     [Fact]
-    public void Job11_Background_pauses_play_and_ends_then_restarts_the_analytics_session()
+    public void Background_pauses_play_and_ends_then_restarts_the_analytics_session()
     {
         ToMenu();
         Do("alert OK", "tap btnPlay", "wait 3", "tap btnDismissTraining");

@@ -1,4 +1,4 @@
-// Jobs 29-32: the parts other scripts or a build use: build and system, cameras, materials, helpers.
+// The parts other scripts or a build use: build and system, cameras, materials, helpers.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class PartsTests : MenuPlay
 {
     [Fact]
-    public void Job29_Build_system_and_lite_flags_come_from_markers_and_platform()
+    public void Build_system_and_lite_flags_come_from_markers_and_platform()
     {
         Start();
         Do("wait 0.1");
@@ -22,7 +22,7 @@ public class PartsTests : MenuPlay
     }
 
     [Fact]
-    public void Job30_Menu_and_results_cameras_are_pillarboxed_to_480x320_on_a_wide_phone()
+    public void Menu_and_results_cameras_are_pillarboxed_to_480x320_on_a_wide_phone()
     {
         ToMenu();
         Rect rect = Camera.main.rect;
@@ -35,7 +35,7 @@ public class PartsTests : MenuPlay
     }
 
     [Fact]
-    public void Job31_Material_manager_picks_the_target_and_hands_materials_to_its_loaders()
+    public void Material_manager_picks_the_target_and_hands_materials_to_its_loaders()
     {
         Start();
         Prop_MaterialManager manager = Prop_MaterialManager.instance;
@@ -51,7 +51,7 @@ public class PartsTests : MenuPlay
     }
 
     [Fact]
-    public void Job32_Queues_frame_rate_save_file_child_lookups_and_local_high_scores()
+    public void Queues_frame_rate_save_file_child_lookups_and_local_high_scores()
     {
         Start();
         RenderQueueSorter sorter = Find<RenderQueueSorter>();

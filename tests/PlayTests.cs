@@ -1,4 +1,4 @@
-// Jobs 12-25 of jobs.md (play), each through the host's start and the device's input.
+// Play, each case through the host's start and the device's input.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,7 +7,7 @@ using Xunit;
 public class PlayTests : InPlay
 {
     [Fact]
-    public void Job12_Game_start_training_panel_holds_the_intro_then_buttons_pulse()
+    public void Game_start_training_panel_holds_the_intro_then_buttons_pulse()
     {
         Start();
         Do("wait 8", "tap btnPlay", "wait 3");
@@ -44,7 +44,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job13_Track_spawns_ahead_pools_behind_a_transition_every_fifth_piece_with_pickups_and_enemies()
+    public void Track_spawns_ahead_pools_behind_a_transition_every_fifth_piece_with_pickups_and_enemies()
     {
         EnterPlay();
         List<PlatformSegment> order = new List<PlatformSegment>();
@@ -89,7 +89,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job14_Zone_changes_block_input_play_the_cutscene_log_the_pass_change_sky_and_music()
+    public void Zone_changes_block_input_play_the_cutscene_log_the_pass_change_sky_and_music()
     {
         EnterPlay();
         Material sky = GameObject.Find("SkyPlane").renderer.material;
@@ -134,7 +134,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job15_Running_speeds_up_every_second_piece_shows_whole_metres_camera_follows()
+    public void Running_speeds_up_every_second_piece_shows_whole_metres_camera_follows()
     {
         EnterPlay();
         Transform cam = Camera.main.transform;
@@ -155,7 +155,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job16_Jump_short_press_jumps_lower_none_in_epic_event_or_paused()
+    public void Jump_short_press_jumps_lower_none_in_epic_event_or_paused()
     {
         Start();
         Do("wait 8", "tap btnPlay", "wait 3");
@@ -197,7 +197,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job17_Shoot_fires_a_pooled_bullet_with_a_flash_at_most_once_in_2_s()
+    public void Shoot_fires_a_pooled_bullet_with_a_flash_at_most_once_in_2_s()
     {
         EnterPlay();
         Do("tap pShootButton");
@@ -224,7 +224,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job18_Enemies_shoot_once_in_range_despawn_behind_and_die_to_a_bullet_for_100_and_a_kill_count()
+    public void Enemies_shoot_once_in_range_despawn_behind_and_die_to_a_bullet_for_100_and_a_kill_count()
     {
         EnterPlay();
         Forget();
@@ -265,7 +265,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job19_Pickups_flower_adds_a_petal_points_add_value_invincibility_adds_to_stock_each_times_multiplier()
+    public void Pickups_flower_adds_a_petal_points_add_value_invincibility_adds_to_stock_each_times_multiplier()
     {
         EnterPlay();
         PowerUp box = Take(p => p is PowerUpPointsBonus);
@@ -313,7 +313,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job20_Obstacles_debris_slows_and_costs_walkway_breaks_spikes_and_bullets_take_petals_pits_and_a_hit_at_none_kill()
+    public void Obstacles_debris_slows_and_costs_walkway_breaks_spikes_and_bullets_take_petals_pits_and_a_hit_at_none_kill()
     {
         EnterPlay();
         Debris debris = null;
@@ -358,7 +358,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job21_Flower_power_tiers_dark_overlay_and_blink_at_0_warp_blend_sky_and_nirvana_above()
+    public void Flower_power_tiers_dark_overlay_and_blink_at_0_warp_blend_sky_and_nirvana_above()
     {
         EnterPlay();
         Material overlay = GameObject.Find("TierZeroEffectQuad").renderer.material;
@@ -404,7 +404,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job22_Invincibility_uses_one_for_10_s_with_its_effect_then_cools_down_20_s_empty_stock_plays_44()
+    public void Invincibility_uses_one_for_10_s_with_its_effect_then_cools_down_20_s_empty_stock_plays_44()
     {
         // Lite, nothing in stock: a tap plays sound 44.
         EnterPlay(true);
@@ -443,7 +443,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job23_HUD_shows_score_with_popups_distance_petals_and_health_bar()
+    public void HUD_shows_score_with_popups_distance_petals_and_health_bar()
     {
         EnterPlay();
         Assert.Equal("0", Text("UIContainer/pScoreHud"));
@@ -488,7 +488,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job25_Game_over_saves_score_distance_top_five_and_lifetime_totals_then_shows_results()
+    public void Game_over_saves_score_distance_top_five_and_lifetime_totals_then_shows_results()
     {
         int[] kills = new int[2];
         int score = 0, distance = 0, flowers = 0;
@@ -524,7 +524,7 @@ public class PlayTests : InPlay
     }
 
     [Fact]
-    public void Job24_Pause_freezes_resumes_opens_the_store_asks_before_menu_and_restarts()
+    public void Pause_freezes_resumes_opens_the_store_asks_before_menu_and_restarts()
     {
         EnterPlay();
         AudioSource music = GameObject.Find("pManagers/pAudBackground").audio;

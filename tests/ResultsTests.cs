@@ -1,4 +1,4 @@
-// Jobs 26-28: the results of a run, sharing it, and the results buttons.
+// The results of a run, sharing it, and the results buttons.
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +10,7 @@ public class ResultsTests : MenuPlay
     }
 
     [Fact]
-    public void Job26_Results_show_the_runs_distance_and_score_with_the_results_sound()
+    public void Results_show_the_runs_distance_and_score_with_the_results_sound()
     {
         ToMenu();
         PlayToResults();
@@ -24,7 +24,7 @@ public class ResultsTests : MenuPlay
     }
 
     [Fact]
-    public void Job27_Share_posts_the_score_on_Twitter_Facebook_and_Email()
+    public void Share_posts_the_score_on_Twitter_Facebook_and_Email()
     {
         ToMenu();
         PlayToResults();
@@ -59,7 +59,7 @@ public class ResultsTests : MenuPlay
     }
 
     [Fact]
-    public void Job28_Results_buttons_replay_once_go_to_the_menu_and_open_the_store()
+    public void Results_buttons_replay_once_go_to_the_menu_and_open_the_store()
     {
         ToMenu();
         PlayToResults();
